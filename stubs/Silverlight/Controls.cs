@@ -123,7 +123,7 @@ namespace System.Windows.Controls
         public TimeSpan Position { get; set; }
         public double Volume { get; set; } = 0.5;
         public bool IsMuted { get; set; }
-        public double DownloadProgress { get; private set; }
+        public double DownloadProgress { get; }
         public event RoutedEventHandler MediaOpened;
         public event RoutedEventHandler CurrentStateChanged;
 

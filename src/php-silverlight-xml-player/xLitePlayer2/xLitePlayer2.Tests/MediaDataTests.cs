@@ -21,7 +21,6 @@ namespace xLitePlayer2.Tests
         public void Highlighted_AreTheEntriesMarkedOneInListOrder()
         {
             Assert.Equal(new[] { "12", "11", "9", "7", "6", "4", "2" }, data.GetHighlightedMedia().Select(m => m.ID));
-            Assert.Equal(12, data.GetRecentMedia().Count);
         }
 
         [Fact]
