@@ -2,7 +2,6 @@
 // of its name, x:Name goes into the component's names, an attribute naming an event hooks the component's
 // method of that name, one naming a property is converted and set, and what the stand-in lacks is skipped.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -67,6 +66,7 @@ namespace System.Windows
                 }
                 else if (attribute.Name.Namespace == X)
                 {
+                    // x:Class: the build step's, not the loader's
                 }
                 else if (dot > 0)
                 {
