@@ -49,9 +49,12 @@ namespace System.Windows.Controls
             RaiseLoaded();
         }
 
+        public event EventHandler Closed;
+
         public void Close()
         {
             Open.Remove(this);
+            Closed?.Invoke(this, EventArgs.Empty);
         }
     }
 
@@ -116,10 +119,11 @@ namespace System.Windows.Controls
 
     public class MediaElement : FrameworkElement
     {
+        internal static readonly List<MediaElement> Opening = new List<MediaElement>(); // opened after the plug-in's next frame
         private Uri source;
 
         public MediaElementState CurrentState { get; private set; }
-        public Duration NaturalDuration { get; set; } // set by whoever plays the decoder's part
+        public Duration NaturalDuration { get; set; } // unknown until opened, then zero unless set by whoever plays the decoder's part
         public TimeSpan Position { get; set; }
         public double Volume { get; set; } = 0.5;
         public bool IsMuted { get; set; }
@@ -133,8 +137,16 @@ namespace System.Windows.Controls
             set
             {
                 source = value;
-                Deployment.Current.Dispatcher.BeginInvoke(delegate { MediaOpened?.Invoke(this, new RoutedEventArgs()); });
+                NaturalDuration = default(Duration);
+                Opening.Add(this);
             }
+        }
+
+        internal void Open()
+        {
+            if (!NaturalDuration.HasTimeSpan)
+                NaturalDuration = new Duration(TimeSpan.Zero);
+            MediaOpened?.Invoke(this, new RoutedEventArgs());
         }
 
         public void Play()

@@ -17,6 +17,7 @@ namespace Silverlight
         public static void Start<TApp>(string initParams) where TApp : Application, new()
         {
             ChildWindow.Open.Clear();
+            MediaElement.Opening.Clear();
             CompositionTarget.Reset();
             Deployment.Current = new Deployment();
             Dictionary<string, string> values = initParams.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
@@ -66,9 +67,14 @@ namespace Silverlight
                 Add(((ContentControl)element).Content as UIElement, screen);
         }
 
+        // Runs the action until the dispatcher is idle, then draws a frame, after which the media given a source opens.
         private static void Run(Action action)
         {
             Deployment.Current.Dispatcher.BeginInvoke(action);
+            Deployment.Current.Dispatcher.Run();
+            Deployment.Current.Dispatcher.BeginInvoke(CompositionTarget.RaiseRendering);
+            MediaElement.Opening.ForEach(media => Deployment.Current.Dispatcher.BeginInvoke(media.Open));
+            MediaElement.Opening.Clear();
             Deployment.Current.Dispatcher.Run();
         }
     }

@@ -151,14 +151,27 @@ namespace System.Windows
         public Threading.Dispatcher Dispatcher { get; } = new Threading.Dispatcher();
     }
 
-    public struct Duration
+    public struct Duration // default(Duration) is Automatic: a media's length before it has opened
     {
+        private readonly TimeSpan timeSpan;
+
         public Duration(TimeSpan timeSpan)
         {
-            TimeSpan = timeSpan;
+            this.timeSpan = timeSpan;
+            HasTimeSpan = true;
         }
 
-        public TimeSpan TimeSpan { get; private set; }
+        public bool HasTimeSpan { get; }
+
+        public TimeSpan TimeSpan
+        {
+            get
+            {
+                if (!HasTimeSpan)
+                    throw new InvalidOperationException("This Duration has no TimeSpan.");
+                return timeSpan;
+            }
+        }
     }
 
     public static class MessageBox

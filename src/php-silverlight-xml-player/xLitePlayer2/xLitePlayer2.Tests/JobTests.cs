@@ -174,6 +174,7 @@ namespace xLitePlayer2.Tests
         public void Player_SeeksAShareOfTheDurationAndShowsTheTime()
         {
             MediaElement video = OpenPlayer();
+            Assert.DoesNotContain("Unhandled", output.ToString()); // a frame drawn before the media opened
             video.NaturalDuration = new Duration(TimeSpan.FromMinutes(2));
             Input("slide", "sliderMediaTime", "0.25");
             Assert.Equal(TimeSpan.FromSeconds(30), video.Position);
@@ -219,10 +220,16 @@ namespace xLitePlayer2.Tests
         public void Player_CloseStopsMutesAndReturnsToTheMainPage()
         {
             MediaElement video = OpenPlayer();
+            Slider time = Shown<Slider>("sliderMediaTime");
             Input("click", "txtClose");
             Assert.Equal(MediaElementState.Stopped, video.CurrentState);
             Assert.True(video.IsMuted);
             Assert.IsType<MainPage>(Plugin.Screen()[0]);
+
+            video.NaturalDuration = new Duration(TimeSpan.FromMinutes(2));
+            video.Position = TimeSpan.FromSeconds(60);
+            Plugin.Input("tick", null, null);
+            Assert.Equal(0, time.Value); // a closed player draws no more frames
         }
     }
 }

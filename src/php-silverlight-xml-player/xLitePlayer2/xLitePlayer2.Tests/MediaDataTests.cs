@@ -21,6 +21,11 @@ namespace xLitePlayer2.Tests
         public void Highlighted_AreTheEntriesMarkedOneInListOrder()
         {
             Assert.Equal(new[] { "12", "11", "9", "7", "6", "4", "2" }, data.GetHighlightedMedia().Select(m => m.ID));
+
+            XElement thirteenth = new XElement(data.DataFile.Descendants("mediaPath").First());
+            thirteenth.Element("id").Value = "13";
+            data.DataFile.Descendants("mediaPath").Last().AddAfterSelf(thirteenth);
+            Assert.Equal("13", data.GetHighlightedMedia().Last().ID);
         }
 
         [Fact]

@@ -92,10 +92,9 @@ namespace xLitePlayer2
         {
             List<Media> TmpMediaList = new List<Media>();
 
-            var Node = from n in DataFile.Descendants("mediaPath")
-                       .Skip(0).Take(12) 
+            var Node = (from n in DataFile.Descendants("mediaPath")
                        where(n.Element("isHighlighted").Value == "1")                       
-                       select n;
+                       select n).Skip(0).Take(12);
 
             foreach (var n in Node)
             {

@@ -29,9 +29,16 @@ namespace xLitePlayer2.Child
             this.Loaded += new RoutedEventHandler(VideoPlayer_Loaded);
             CompositionTarget.Rendering += new EventHandler(CompositionTarget_Rendering);
             Application.Current.Host.Content.FullScreenChanged += new EventHandler(Content_FullScreenChanged);
+            this.Closed += new EventHandler(VideoPlayer_Closed);
             canPauseSymbol.Visibility = Visibility.Visible;
             PlaySymbol.Visibility = Visibility.Collapsed;
             RectDescriptionProjection.Begin();
+        }
+
+        void VideoPlayer_Closed(object sender, EventArgs e)
+        {
+            CompositionTarget.Rendering -= new EventHandler(CompositionTarget_Rendering);
+            Application.Current.Host.Content.FullScreenChanged -= new EventHandler(Content_FullScreenChanged);
         }
 
         void Content_FullScreenChanged(object sender, EventArgs e)
@@ -137,7 +144,7 @@ namespace xLitePlayer2.Child
             if (duringTickEvent)
                 throw new Exception("Can't call Seek() now, you'll get an infinite loop");
 
-            TimeSpan duration = mainVid.NaturalDuration.TimeSpan;
+            TimeSpan duration = mainVid.NaturalDuration.HasTimeSpan ? mainVid.NaturalDuration.TimeSpan : TimeSpan.Zero;
             int newPosition = (int)(duration.TotalSeconds * percentComplete);
             mainVid.Position = new TimeSpan(0, 0, newPosition);
         }
@@ -146,7 +153,7 @@ namespace xLitePlayer2.Child
         {
             duringTickEvent = true;
 
-            TimeSpan duration = mainVid.NaturalDuration.TimeSpan;
+            TimeSpan duration = mainVid.NaturalDuration.HasTimeSpan ? mainVid.NaturalDuration.TimeSpan : TimeSpan.Zero;
             if (duration.TotalSeconds != 0)
             {
                 double percentComplete = mainVid.Position.TotalSeconds / duration.TotalSeconds;
