@@ -26,13 +26,13 @@ namespace Silverlight
         }
 
         // input: click (a Button's Click, else MouseLeftButtonDown), enter, leave, type (an AutoCompleteBox's Text),
-        // slide (a Slider's Value) or tick (one CompositionTarget frame, no element). A disabled control takes none.
+        // slide (a Slider's Value) or tick (no element: only the frame drawn after each input). A disabled control takes none.
         public static void Input(string input, UIElement element, string text)
         {
             Run(delegate
             {
                 if (input == "tick")
-                    CompositionTarget.RaiseRendering();
+                    return;
                 else if (element is Control && !((Control)element).IsEnabled)
                     return;
                 else if (input == "type")
